@@ -153,13 +153,13 @@ public class CouchBehaviour : MonoBehaviour {
 	}
 		
 	/// <summary>
-	/// Without unlimited power only NORMAL jumpers can be bounced; others still collide.
+	/// Without unlimited power only REGULAR jumpers can be bounced; others still collide.
 	/// </summary>
 	void OnTriggerEnter2D(Collider2D other){
 		if (other.tag == "Jumper") {
 			if (unlimitedPower && !jumpersList.Contains (other.gameObject)) {
 				jumpersList.Add (other.gameObject);
-			} else if (other.gameObject.GetComponent <JumperBehaviour> ().type == JumperBehaviour.JumperType.NORMAL
+			} else if (other.gameObject.GetComponent <JumperBehaviour> ().type == JumperBehaviour.JumperType.REGULAR
 				&& !jumpersList.Contains (other.gameObject)) {
 				jumpersList.Add (other.gameObject);
 			}

@@ -86,13 +86,13 @@ public class JumperBehaviour : MonoBehaviour
     {
         this.jumping = false;
         this.headingToSpace = false;
-        if (this.startingPosition == Globals.jumperStartPos.BACK_SIDE)
+        if (this.startingPosition == Globals.jumperStartPos.LEFT)
         {
             this.direction = transform.right;
         }
         else
         {
-            // Jumpers not from BACK_SIDE are mirrored and run left.
+            // Jumpers not from LEFT are mirrored and run left.
             transform.localScale = new Vector3(-transform.localScale.x, transform.localScale.y, transform.localScale.z);
             this.direction = -transform.right;
         }
@@ -126,12 +126,12 @@ public class JumperBehaviour : MonoBehaviour
     //function to jump with randomness
     public void jump()
     {
-        // Jump force and spin are random per jump. The spin sign is flipped for BACK_SIDE jumpers.
+        // Jump force and spin are random per jump. The spin sign is flipped for LEFT jumpers.
         float force = Random.Range(50f, 300f);
         this.rb.AddForce(transform.up * force);
 
         float torqueBit = Random.Range(15f, 60f);
-        if (this.startingPosition == Globals.jumperStartPos.BACK_SIDE)
+        if (this.startingPosition == Globals.jumperStartPos.LEFT)
         {
             // if jumping on the left, then rotation is shifted by -
             torqueBit = -torqueBit;
