@@ -362,10 +362,8 @@ public class GameRunner : MonoBehaviour
     // Disable top colliders to be able to fall though once jumped
     public void disableTopCollidersForThis(BoxCollider2D collToDisable)
     {
-        // With false as the last argument, this makes the colliders collide again rather than
-        // ignoring each other.
-        Physics2D.IgnoreCollision(topLeftCollider, collToDisable, false);
-        Physics2D.IgnoreCollision(topRightCollider, collToDisable, false);
+        Physics2D.IgnoreCollision(topLeftCollider, collToDisable, true);
+        Physics2D.IgnoreCollision(topRightCollider, collToDisable, true);
     }
 
     // PowerUps 

@@ -22,8 +22,8 @@ public class Timer : MonoBehaviour {
 			currentTime += Time.deltaTime;
 
 			if (currentTime >= 1.0f) {
-				// Any fraction past a second is dropped, so the clock runs slightly slow.
-				currentTime = 0;
+				// The time past the second is kept for the next tick.
+				currentTime -= 1.0f;
 
 				timeSeconds--;
 				if (timeSeconds < 0) {
