@@ -48,5 +48,7 @@ namespace UnityEngine
             if (ignore) { ignored.Add((collider1, collider2)); ignored.Add((collider2, collider1)); }
             else { ignored.Remove((collider1, collider2)); ignored.Remove((collider2, collider1)); }
         }
+
+        public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2) { return ignored.Contains((collider1, collider2)); }
     }
 }
