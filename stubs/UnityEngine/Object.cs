@@ -21,7 +21,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !isNull(o); }
         public override bool Equals(object other) { return ReferenceEquals(this, other); }
         public override int GetHashCode() { return base.GetHashCode(); }
-        public override string ToString() { return name; }
 
         private static bool isNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
