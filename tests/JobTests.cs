@@ -100,7 +100,10 @@ public class JobTests : GameTest
         string first = NextJumper(), second = NextJumper();
         Land(first);
         Land(second);
+        Timer timer = Get<Timer>("GameHud/Time");
+        int seconds = timer.timeMinutes * 60 + timer.timeSeconds;
         Do("press space");
+        Assert.InRange(timer.timeMinutes * 60 + timer.timeSeconds - seconds, 1, 2);
         Assert.True(Get<JumperBehaviour>(first).headingToSpace && Get<JumperBehaviour>(second).headingToSpace);
         Assert.True(Get(first + "/burning").activeSelf);
         Assert.True(Get<Rigidbody2D>(first).velocity.y > 40f);
