@@ -220,7 +220,8 @@ public class Scene
 
     private static void button(GameObject parent, string name, Action click)
     {
-        GameObject go = parent.transform.Find(name) != null ? parent.transform.Find(name).gameObject : obj(name, parent);
+        Transform existing = parent.transform.Find(name);
+        GameObject go = existing != null ? existing.gameObject : obj(name, parent);
         add<Button>(go).onClick.AddListener(click);
     }
 
