@@ -253,6 +253,7 @@ public class CouchBehaviour : MonoBehaviour {
 
 	public void disableUnlimitedPower(){
 		unlimitedPower = false;
+		bounceEnabled = false;
 		boostBar.restartFilling ();
 	}
 		
@@ -301,6 +302,7 @@ public class CouchBehaviour : MonoBehaviour {
 		rightBoyAnimator.SetBool ("fall", true);
 		leftBoyAnimator.SetBool ("fall", true);
 		boostBar.stopFillingImmediately ();
+		disableBounce ();
 
 		Instantiate (explosionInstance, new Vector3 (couch.transform.position.x + 0.3f, 
 			couch.transform.position.y, couch.transform.position.z), Quaternion.identity);

@@ -58,13 +58,14 @@ public class Multiplier : MonoBehaviour {
 		// starts and the window restarts at full.
 		if (timeRunning) {					//do we have a time running?
 			StopCoroutine(currentCoroutine);
+			timeRunning = false;			//a stopped timeout no longer runs
 		}
 
 		currentValue++;						//increase the current value by one
 
 		// After a boost the regular text may still be hidden while the delayed reset is pending;
 		// cancel that Invoke and restore the fonts now.
-		if (!regularFont.activeInHierarchy) {
+		if (!boost && !regularFont.activeInHierarchy) {
 			CancelInvoke ();
 			boostFont.SetActive (false);
 			regularFont.SetActive (true);

@@ -15,6 +15,8 @@ public class ScoreSignBehaviour : MonoBehaviour {
 		transform.parent.transform.SetParent (GameObject.Find ("ScoreSigns").transform);
 		value = GetComponent<Text> ();
 		anim = GetComponent<Animator> ();
+		// Drawn here, as Initialize schedules the destroy before Start runs.
+		destroyTime += Random.Range (0, 2.5f);
 	}
 
 	void Start () {
@@ -23,7 +25,6 @@ public class ScoreSignBehaviour : MonoBehaviour {
 		moveSpeed *= scale;
 		transform.parent.localScale = new Vector3 (scale, scale, 1);
 
-		destroyTime += Random.Range (0, 2.5f);
 		moveSpeed += Random.Range (0, 0.8f);
 		anim.SetFloat ("shakeVal", Random.Range (0.7f, 1.3f));
 	}

@@ -177,6 +177,8 @@ public class JobTests : GameTest
         Do("wait 2");
         Assert.False(Shows("CouchSet/couch", "broken"));
         Assert.True(Couch.moving && Music(1).isPlaying && Get<BoxCollider2D>("CouchSet/zone").enabled);
+        Do("press space");
+        Assert.Equal(0, Triggered("CouchSet/couch", "spaceBounce"));
     }
 
     [Fact]

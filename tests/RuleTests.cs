@@ -126,6 +126,9 @@ public class RuleTests : GameTest
         Assert.Equal(1f, Fill("BoostBar/Fluid"));
         Do("wait 3");
         Assert.True(Fill("BoostBar/Fluid") < 1f);
+        int bounces = Triggered("CouchSet/couch", "spaceBounce");
+        Do("press space");
+        Assert.Equal(bounces, Triggered("CouchSet/couch", "spaceBounce"));
     }
 
     [Fact]
