@@ -24,9 +24,9 @@ public class CameraShake : MonoBehaviour {
 	/// </summary>
 	void shakeCamera(){
 		if (shakeDuration > 0) {
-			Vector2 randomCirle = Random.insideUnitCircle * shakeAmount;
-			transform.localPosition = new Vector3 (transform.localPosition.x + randomCirle.x,
-				transform.localPosition.y + randomCirle.y, transform.localPosition.z);
+			Vector2 randomCircle = Random.insideUnitCircle * shakeAmount;
+			transform.localPosition = new Vector3 (transform.localPosition.x + randomCircle.x,
+				transform.localPosition.y + randomCircle.y, transform.localPosition.z);
 
 			shakeDuration -= Time.deltaTime;
 		} else {

@@ -226,8 +226,8 @@ public class JumperBehaviour : MonoBehaviour
     {
         particles.transform.parent = null;
         ParticleSystem partSys = particles.GetComponent<ParticleSystem>();
-        ParticleSystem.EmissionModule emissiomModule = partSys.emission;
-        emissiomModule.enabled = false;
+        ParticleSystem.EmissionModule emissionModule = partSys.emission;
+        emissionModule.enabled = false;
         // Emission stops and the detached object is destroyed after startLifetime, so particles
         // already emitted can fade out.
         Destroy(particles, partSys.startLifetime);
