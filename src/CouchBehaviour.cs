@@ -176,9 +176,9 @@ public class CouchBehaviour : MonoBehaviour {
 				other.GetComponent<JumperBehaviour> ().addScore ();
 			}
 			jumpersList.Remove (other.gameObject);
-			for (int jumperTemp = jumpersList.Count - 1; jumperTemp >= 0; jumperTemp--) {
-				if (jumpersList [jumperTemp] == null) {
-					jumpersList.RemoveAt (jumperTemp);
+			for (int i = jumpersList.Count - 1; i >= 0; i--) {
+				if (jumpersList [i] == null) {
+					jumpersList.RemoveAt (i);
 				}
 			}
 		} 
