@@ -57,7 +57,7 @@ public class GeneratorMaster : MonoBehaviour {
         // are expected.
         foreach (Transform child in transform)
         {
-            this.generatorPlaces.Add(child.GetComponent<Transform>());
+            this.generatorPlaces.Add(child);
         }
     }
 
